@@ -30,8 +30,8 @@ namespace CaravansTradeXP
                 int totalPrice = 0;  
                 foreach ((ItemObject, int) itemStack in soldItems)
                 {
-                    // Each entry adds one item's Value, and the int in each pair is not read.
-                    totalPrice = totalPrice + itemStack.Item1.Value;
+                    // Each entry adds one item's Value times the number of units sold.
+                    totalPrice = totalPrice + itemStack.Item1.Value * itemStack.Item2;
                 }
                 // Caravans without a leader grant no XP to anyone.
                 if(seller.LeaderHero != null)

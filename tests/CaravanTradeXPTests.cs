@@ -44,7 +44,7 @@ public class CaravanTradeXPTests
     //sells items worth 1000 with a share of 0.5
     static string sell(MobileParty seller)
     {
-        List<(ItemObject, int)> soldItems = new List<(ItemObject, int)> { (new ItemObject { Value = 400 }, 1), (new ItemObject { Value = 600 }, 1) };
+        List<(ItemObject, int)> soldItems = new List<(ItemObject, int)> { (new ItemObject { Value = 400 }, 1), (new ItemObject { Value = 300 }, 2) };
         return run("tradeSellPercentage=0.5", () => CampaignEvents.OnCaravanTransactionCompletedEvent.Invoke(seller, new Town(), soldItems));
     }
 
