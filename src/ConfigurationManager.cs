@@ -25,6 +25,7 @@ namespace CaravansTradeXP
             if (File.Exists(CONFIG_FILE_PATH))
             {
                 var lines = File.ReadLines(CONFIG_FILE_PATH);
+                bool found = false;
                 foreach (string line in lines)
                 {
                     // Comment lines starting with # and lines of one character or less are
@@ -52,6 +53,7 @@ namespace CaravansTradeXP
                                 if (val > 50) val = 50;
                                 if (val < 0) val = 0;
                                 CARAVAN_PERCENTAGE = val;
+                                found = true;
                             }
                             catch (Exception e)
                             {
@@ -61,6 +63,13 @@ namespace CaravansTradeXP
                             }
                         }
                     }
+                }
+                // A file with no key=value line falls back to the default too.
+                if (!found)
+                {
+                    Tools.userLog("ERROR > tradeSellPercentage is not found. Please check the configuration data. Default value used.");
+                    CARAVAN_PERCENTAGE = DEFAULT_PERCENTAGE;
+                    return false;
                 }
                 return true;
             }
